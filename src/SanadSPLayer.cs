@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.SqlClient;
 using DataEntityLayer;
-using DataEntityLayer.DS_Main;
+using static DataEntityLayer.DS_Main;
 
 namespace DataAccessLayer
 {
@@ -162,6 +162,7 @@ namespace DataAccessLayer
 
                     
                     dtRawy.Rows.Add(_Rawy);
+                    TakrarResult.Add((int)reader[0]);
 
 
                 }
