@@ -112,7 +112,10 @@ namespace DataAccessLayer
 
                 //if duplicate, exclude
                 if (!RawyIds.Contains(record.ID))
+                {
                     dtRawy.Rows.Add(record);
+                    RawyIds.Add(record.ID);
+                }
                 if (_DataReader.NextResult())
                 {
                 }
@@ -408,6 +411,7 @@ namespace DataAccessLayer
                 #endregion
                 Table.Rows.Add(record);
             }
+            selectCommand.Connection.Close();
             if (Table.Rows.Count == 0) return null;
             return record;
         }
@@ -500,7 +504,10 @@ namespace DataAccessLayer
                 record.TryParse(_DataReader[27], "Sohba");
                 #endregion
                 if (!RawyIds.Contains(record.ID))
+                {
                     dtRawy.Rows.Add(record);
+                    RawyIds.Add(record.ID);
+                }
                 if (_DataReader.NextResult())
                 {
                 }

@@ -120,7 +120,7 @@ namespace DataAccessLayer
                 if (TakrarResult.Contains(currentRawyID) || ForbiddenrawyID.Contains(currentRawyID))
                 {
                     reader.NextResult();
-                    if (reader.Read() == false) break;
+                    continue;
                 }
 
 
@@ -257,6 +257,7 @@ namespace DataAccessLayer
             }
             catch
             {
+                _SqlCommand.Connection.Close();
                 return "";
                 
             }
@@ -272,7 +273,7 @@ namespace DataAccessLayer
             SqlParameter returnValue = _SqlCommand.Parameters.Add("@ResultHadithText", System.Data.SqlDbType.NVarChar, 4000);
             returnValue.Direction = System.Data.ParameterDirection.Output;
             _SqlCommand.ExecuteNonQuery();
-            
+            _SqlCommand.Connection.Close();
             return (string)_SqlCommand.Parameters["@ResultHadithText"].Value;
 
         }

@@ -19,6 +19,14 @@ namespace DataAccessLayer.Tests
 
         private static int[] IDs(DataTable Table) { return Table.Rows.Cast<DataRow>().Select(r => Convert.ToInt32(r["ID"])).ToArray(); }
 
+        /// <summary>Runs a job twice on a pool of one connection: the second run waits in vain if the first keeps it.</summary>
+        private void TwiceOnOneConnection(Action Job)
+        {
+            Settings.Default["GK_v1ConnectionString"] = _Db.ConnectionGK_v1 + ";Max Pool Size=1;Connect Timeout=2";
+            try { Job(); Job(); }
+            finally { Settings.Default["GK_v1ConnectionString"] = _Db.ConnectionGK_v1; }
+        }
+
         [Fact]
         public void DatabaseOps_AttachDetachRestore()
         {
@@ -85,6 +93,8 @@ namespace DataAccessLayer.Tests
                 new[] { Zuhri.ID, Zuhri["Shohra"], Zuhri["RawyKonya"], Zuhri["RawyNasab"], Zuhri["Tabka"], Zuhri["Age"] });
             Assert.Equal("مالك بن أنس", Rawy.DAL_RawyDetailsByNewID(5030)["Shohra"]);
             Assert.Null(Rawy.DAL_RawyDetails(999));
+            TwiceOnOneConnection(() => Rawy.DAL_RawyDetails(20));
+            TwiceOnOneConnection(() => Rawy.DAL_RawyDetailsByNewID(5030));
         }
 
         [Fact]
@@ -236,6 +246,8 @@ namespace DataAccessLayer.Tests
             Assert.Equal("ضعيف", Sanad.DAL_SanadHokm(4));
             Assert.Equal("", Sanad.DAL_SanadHokm(99));
             Assert.Equal("إنما الأعمال بالنيات", Sanad.DAL_GetHadithTextFromBlock(1).GetTaraf());
+            TwiceOnOneConnection(() => Sanad.DAL_SanadHokm(99));
+            TwiceOnOneConnection(() => Sanad.DAL_GetHadithTextFromBlock(1));
         }
     }
 }
