@@ -116,9 +116,7 @@ namespace DataAccessLayer
                     dtRawy.Rows.Add(record);
                     RawyIds.Add(record.ID);
                 }
-                if (_DataReader.NextResult())
-                {
-                }
+                _DataReader.NextResult();
             }
 
             sqlCommand.Connection.Close();
@@ -161,16 +159,16 @@ namespace DataAccessLayer
         public static void DAL_RowahNames(string RowahIDs, ref Dictionary<string, string> dictionary)
         {
             var sqlCommand = ConnectionUtility.StoredProcCommand("RawyNameByID");
-            var param = sqlCommand.Parameters.Add(new SqlParameter("@RawyID", ""));
-            var paramCount = sqlCommand.Parameters.Add("@RawyName", SqlDbType.NVarChar, 500);
-            paramCount.Direction = ParameterDirection.Output;
+            sqlCommand.Parameters.Add(new SqlParameter("@RawyID", ""));
+            var paramName = sqlCommand.Parameters.Add("@RawyName", SqlDbType.NVarChar, 500);
+            paramName.Direction = ParameterDirection.Output;
             foreach (var item in RowahIDs.Split(','))
             {
                 sqlCommand.Parameters["@RawyID"].Value = item;
                 sqlCommand.ExecuteScalar();
                 try
                 {
-                    object result = (string)sqlCommand.Parameters["@RawyName"].Value;
+                    object result = sqlCommand.Parameters["@RawyName"].Value;
 
                     if (result != System.DBNull.Value)
                     {
@@ -189,16 +187,16 @@ namespace DataAccessLayer
         public static void DAL_RowahNames(List<string> RowahIDs, ref Dictionary<string, string> dictionary)
         {
             var sqlCommand = ConnectionUtility.StoredProcCommand("RawyNameByID");
-            var param = sqlCommand.Parameters.Add(new SqlParameter("@RawyID", ""));
-            var paramCount = sqlCommand.Parameters.Add("@RawyName", SqlDbType.NVarChar, 500);
-            paramCount.Direction = ParameterDirection.Output;
+            sqlCommand.Parameters.Add(new SqlParameter("@RawyID", ""));
+            var paramName = sqlCommand.Parameters.Add("@RawyName", SqlDbType.NVarChar, 500);
+            paramName.Direction = ParameterDirection.Output;
             for (int i = 0; i < RowahIDs.Count; i++)
             {
                 sqlCommand.Parameters["@RawyID"].Value = RowahIDs[i];
                 sqlCommand.ExecuteScalar();
                 try
                 {
-                    object result = (string)sqlCommand.Parameters["@RawyName"].Value;
+                    object result = sqlCommand.Parameters["@RawyName"].Value;
 
                     if (result != System.DBNull.Value)
                     {
@@ -349,26 +347,26 @@ namespace DataAccessLayer
         public static Dictionary<int, string> DAL_DistinctWasfRotba()
         {
             System.Data.SqlClient.SqlCommand sqlCommand = ConnectionUtility.StoredProcCommand("DistinctWasfRotba");
-            Dictionary<int, string> bladEkama = new Dictionary<int, string>();
+            Dictionary<int, string> wasfRotba = new Dictionary<int, string>();
             SqlDataReader _DataReader = sqlCommand.ExecuteReader();
             while (_DataReader.Read())
             {
-                bladEkama.Add(int.Parse(_DataReader[0].ToString()), _DataReader[1].ToString());
+                wasfRotba.Add(int.Parse(_DataReader[0].ToString()), _DataReader[1].ToString());
             }
             sqlCommand.Connection.Close();
-            return bladEkama;
+            return wasfRotba;
         }
         public static Dictionary<int, string> DAL_DistinctBaladWafaa()
         {
             System.Data.SqlClient.SqlCommand sqlCommand = ConnectionUtility.StoredProcCommand("DistinctBaladWafaa");
-            Dictionary<int, string> bladEkama = new Dictionary<int, string>();
+            Dictionary<int, string> baladWafaa = new Dictionary<int, string>();
             SqlDataReader _DataReader = sqlCommand.ExecuteReader();
             while (_DataReader.Read())
             {
-                bladEkama.Add(int.Parse(_DataReader[0].ToString()), _DataReader[1].ToString());
+                baladWafaa.Add(int.Parse(_DataReader[0].ToString()), _DataReader[1].ToString());
             }
             sqlCommand.Connection.Close();
-            return bladEkama;
+            return baladWafaa;
         }
 
         private static DataEntityLayer.DS_Main.RawyRow FillRawyDetails(SqlCommand selectCommand)
@@ -445,9 +443,7 @@ namespace DataAccessLayer
                     RawyIds.Add((int)reader[0]);
                 }
                 catch { }
-                if (reader.NextResult())
-                {
-                }
+                reader.NextResult();
             }
 
             return dtRawy.Rows.Count;
@@ -508,9 +504,7 @@ namespace DataAccessLayer
                     dtRawy.Rows.Add(record);
                     RawyIds.Add(record.ID);
                 }
-                if (_DataReader.NextResult())
-                {
-                }
+                _DataReader.NextResult();
             }
             sqlCommand.Connection.Close();
             return dtRawy.Rows.Count;
