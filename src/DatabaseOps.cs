@@ -24,19 +24,19 @@ namespace DataAccessLayer
 
             try
             {
-                string FilePath = DatabaseDir + "GKDB_Final_log.LDF";
+                string LogFilePath = DatabaseDir + "GKDB_Final_log.LDF";
 
                 // A database already registered under this name is detached first so its files are
                 // released before the new attach.
                 if (Svr.Databases.Contains(DatabaseName))
                 {
                     DetachDatabase(DatabaseName);
-                    if (File.Exists(FilePath)) File.Delete(FilePath);
+                    if (File.Exists(LogFilePath)) File.Delete(LogFilePath);
 
                 }
 
                 // The old log file is deleted so that ATTACH_REBUILD_LOG creates a fresh one.
-                if (File.Exists(FilePath)) File.Delete(FilePath);
+                if (File.Exists(LogFilePath)) File.Delete(LogFilePath);
 
 
                 Svr.ConnectionContext.ExecuteNonQuery(SQLPRG);

@@ -192,14 +192,14 @@ namespace DataAccessLayer
 
            while (reader.Read())
            {
-               SanadListRow sla = dtSanadList.NewSanadListRow();
-               sla.SanadID = reader[0].ToString();
-               sla.RawyID = reader[1].ToString();
-               sla.Rank = reader[2].ToString();
-               sla.Rotba = reader[3].ToString();
-               sla.Shohra = reader[4].ToString();
+               SanadListRow row = dtSanadList.NewSanadListRow();
+               row.SanadID = reader[0].ToString();
+               row.RawyID = reader[1].ToString();
+               row.Rank = reader[2].ToString();
+               row.Rotba = reader[3].ToString();
+               row.Shohra = reader[4].ToString();
 
-               dtSanadList.Rows.Add(sla);
+               dtSanadList.Rows.Add(row);
            }
             _SqlCommand.Connection.Close();
 
