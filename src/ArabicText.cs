@@ -41,7 +41,7 @@ namespace DataAccessLayer
             {
                 int i = c;
 
-                if (!(((i >= _ArabicLettersStartIndex & i <= _ArabicLettersEndIndex) || (c == '\n' || c == ' ' || c == '\r' || c == '\t'))))
+                if (!((i >= _ArabicLettersStartIndex && i <= _ArabicLettersEndIndex) || c == '\n' || c == ' ' || c == '\r' || c == '\t'))
                 {
                     continue;
                 }

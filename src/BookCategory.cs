@@ -14,8 +14,7 @@ namespace DataAccessLayer
         {
             // Each call creates a new adapter and returns a new table of all categories.
             DS_MainTableAdapters.CategoryTableAdapter Tableadapter = new DS_MainTableAdapters.CategoryTableAdapter();
-            DS_Main.CategoryDataTable Table = Tableadapter.GetAllCategories();
-            return Table;
+            return Tableadapter.GetAllCategories();
         }
 
 
